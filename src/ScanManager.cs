@@ -1,0 +1,10 @@
+using UnityEngine;
+using Vuforia;
+
+/// <summary>
+/// This component has no members, so attaching it adds no behaviour.
+/// </summary>
+public class ScanManager : MonoBehaviour
+{
+
+}
