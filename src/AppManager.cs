@@ -184,7 +184,7 @@ public class AppManager : MonoBehaviour {
         _waitingForLoadingPannel = true;
 
         ParticleSparkle.Stop();
-        ParticleSparkle.Stop();
+        ParticleSparkle2.Stop();
 
         _disableMenu = true;
         StartCoroutine(StartGameCR());
@@ -216,7 +216,7 @@ public class AppManager : MonoBehaviour {
         MenuObject.SetActive(true);
 
         ParticleSparkle.Play();
-        ParticleSparkle.Play();
+        ParticleSparkle2.Play();
 
         HeaderGame.SetTarget(new Vector2(0, 1000));
 
@@ -290,7 +290,7 @@ public class AppManager : MonoBehaviour {
 
         print("Go to ar !");
         ParticleSparkle.gameObject.SetActive(false);
-        ParticleSparkle.gameObject.SetActive(false);
+        ParticleSparkle2.gameObject.SetActive(false);
 
         // Only target 0 sends the callback, so its arrival alone starts the scene load.
         MainMenuTargets[0].SendCallBack = true;
@@ -323,7 +323,7 @@ public class AppManager : MonoBehaviour {
 
         MenuObject.SetActive(true);
         ParticleSparkle.gameObject.SetActive(false);
-        ParticleSparkle.gameObject.SetActive(false);
+        ParticleSparkle2.gameObject.SetActive(false);
 
         MenuObject.GetComponent<CanvasGroup>().alpha = 1f;
 
@@ -351,8 +351,7 @@ public class AppManager : MonoBehaviour {
 
     IEnumerator CheckPermissionAndWait(SynapsePlugin.AndroidPermission permission)
     {
-        // When the permission is already granted, permissionGranted is not changed here, so
-        // callers read its earlier value.
+        // An already granted permission counts as granted.
         if (!SynapsePlugin.CheckPermission(permission))
         {
             permissionAnswered = false;
@@ -372,6 +371,7 @@ public class AppManager : MonoBehaviour {
         else
         {
             print("permission already granted, proceeding");
+            permissionGranted = true;
 
         }
     }

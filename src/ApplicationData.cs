@@ -89,8 +89,8 @@ public class ApplicationData {
         var parameters = new Dictionary<string, object>();
         parameters.Add("SmurfName", name);
         Analytics.CustomEvent(customEvent, parameters);
-        // Writes back the value it just read (0 if absent), so the stored count does not change.
-        PlayerPrefs.SetInt(name.ToLower(), PlayerPrefs.GetInt(name.ToLower()));
+        // Adds one to the stored count (0 if absent).
+        PlayerPrefs.SetInt(name.ToLower(), PlayerPrefs.GetInt(name.ToLower()) + 1);
     }
 
     private void SaveCollectiblePool(List<string> collectiblePoolList)

@@ -37,11 +37,13 @@ public class DetailMessage : MonoBehaviour
     /// <summary>
     /// The title text
     /// </summary>
+    [SerializeField]
     private Text _titleText;
 
     /// <summary>
     /// The information text
     /// </summary>
+    [SerializeField]
     private Text _infoText;
     /// <summary>
     /// Should text being faded out

@@ -86,7 +86,7 @@ public class Tempnative : MonoBehaviour
         javaObj = new AndroidJavaClass("com.catchoom.test.ImageRecoActivity");
         // The Java side calls back using this GameObject's name and the three method names given
         // here. Renaming the object or any of those handlers stops delivery.
-        javaObj.CallStatic("CreateActivity", currentActivity, transform.name, "OnResultFound", "OnError", "OnInitializedName");
+        _ImageRecoActivityObj = javaObj.CallStatic<AndroidJavaObject>("CreateActivity", currentActivity, transform.name, "OnResultFound", "OnError", "OnInitializedName");
     }
 
 
@@ -96,6 +96,6 @@ public class Tempnative : MonoBehaviour
         AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
         AndroidJavaClass javaObj = null;
         javaObj = new AndroidJavaClass("com.catchoom.test.ImageRecoActivity");
-        javaObj.CallStatic("CreateActivity", currentActivity, transform.name, "OnResultFound", "OnError", "OnInitializedName");
+        _ImageRecoActivityObj = javaObj.CallStatic<AndroidJavaObject>("CreateActivity", currentActivity, transform.name, "OnResultFound", "OnError", "OnInitializedName");
     }
 }

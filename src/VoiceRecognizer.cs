@@ -163,12 +163,11 @@ public class VoiceRecognizer : MonoBehaviour
     }
 
     /// <summary>
-    /// The argument only shows or hides the icon. Recognition itself is flipped by the
-    /// parameterless ToggleReco and its internal state.
+    /// Shows or hides the icon and turns recognition on or off with it.
     /// </summary>
     public void Toggle(bool toggle)
     {
         RecoIcon.SetActive(toggle);
-        _androidVoiceManager.ToggleReco();
+        _androidVoiceManager.ToggleReco(toggle);
     }
 }

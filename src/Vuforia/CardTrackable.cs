@@ -69,14 +69,18 @@ namespace Vuforia
 
         private void OnTrackingFound()
         {
-            // OnFound receives the object's name before rendering is enabled. Colliders are
-            // disabled on loss but never re-enabled here.
+            // OnFound receives the object's name before rendering and colliders are enabled.
             if (OnFound != null)
                 OnFound(transform.name);
             Renderer[] rendererComponents = GetComponentsInChildren<Renderer>(true);
+            Collider[] colliderComponents = GetComponentsInChildren<Collider>(true);
 
             // Enable rendering:
             foreach (Renderer component in rendererComponents)
+                component.enabled = true;
+
+            // Enable colliders:
+            foreach (Collider component in colliderComponents)
                 component.enabled = true;
         }
 
