@@ -8,9 +8,9 @@ namespace Vuforia
     public class VuforiaRuntime
     {
         public static VuforiaRuntime Instance { get; } = new VuforiaRuntime();
-        /// <summary>Whether the camera runtime was started (the stand-in keeps it).</summary>
-        public bool HasInitialized { get; private set; }
-        public void InitVuforia() { HasInitialized = true; Debug.Log("Vuforia started"); }
+        /// <summary>How often the camera runtime was started (the stand-in keeps it).</summary>
+        public int Starts { get; private set; }
+        public void InitVuforia() { Starts++; Debug.Log("Vuforia started"); }
     }
 
     public class CameraDevice
