@@ -16,6 +16,9 @@ public class ScanTests : AppTest
         Assert.Equal(starts + 1, VuforiaRuntime.Instance.Starts);
         Do("wait 3");
         Assert.Equal("ar_scan_scene", Scene);
+        Do("press ARScanManager LoadScene main_scene", "wait 3");
+        Assert.Equal("main_scene", Scene);
+        Assert.NotNull(Find("MenuObject"));
     }
 
     [Fact]
