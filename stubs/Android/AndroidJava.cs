@@ -14,7 +14,6 @@ namespace UnityEngine
         internal AndroidJavaObject(object instance, Type type) { this.instance = instance; this.type = type; }
 
         public void Call(string methodName, params object[] args) => Invoke(instance, methodName, args);
-        public T Call<T>(string methodName, params object[] args) => Wrap<T>(Invoke(instance, methodName, args));
 
         protected object Invoke(object target, string methodName, object[] args)
         {

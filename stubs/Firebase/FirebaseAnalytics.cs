@@ -19,9 +19,7 @@ namespace Firebase.Analytics
     {
         /// <summary>The events logged, in order (the stand-in keeps them).</summary>
         public static readonly List<(string name, Parameter[] parameters)> Logged = new List<(string, Parameter[])>();
-        public static bool CollectionEnabled { get; private set; }
-
-        public static void SetAnalyticsCollectionEnabled(bool enabled) { CollectionEnabled = enabled; }
+        public static void SetAnalyticsCollectionEnabled(bool enabled) { }
         public static void LogEvent(string name, string parameterName, string parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
         public static void LogEvent(string name, string parameterName, int parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));
         public static void LogEvent(string name, string parameterName, double parameterValue) => LogEvent(name, new Parameter(parameterName, parameterValue));

@@ -13,8 +13,8 @@ namespace UnityEngine
         public static float time => (float)Engine.time;
     }
 
-    public enum KeyCode { None, R, UpArrow, DownArrow, LeftArrow, RightArrow, Space, Return, Escape }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { None, R, UpArrow, DownArrow }
+    public enum TouchPhase { Began }
     public struct Touch { public TouchPhase phase; }
 
     /// <summary>The host sets a touch or a key for one frame.</summary>
@@ -37,7 +37,6 @@ namespace UnityEngine
         static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) => _values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) { _values[key] = value; }
-        public static string GetString(string key, string defaultValue = "") => _values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) { _values[key] = value; }
         public static void DeleteAll() { _values.Clear(); }
     }
@@ -70,7 +69,7 @@ namespace UnityEngine
         public static void LogError(object message) { Console.Error.WriteLine(message); }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer }
+    public enum RuntimePlatform { Android }
 
     public static class Application
     {
@@ -124,8 +123,7 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<int, object> _values = new Dictionary<int, object>();
-        public Shader shader { get; }
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
         public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public void SetFloat(int id, float value) { _values[id] = value; }
         public float GetFloat(string name) => _values.TryGetValue(Shader.PropertyToID(name), out var v) ? (float)v : 0f;
@@ -141,7 +139,7 @@ namespace UnityEngine
 
     public class Collider : Component { public bool enabled { get; set; } = true; }
     public class Camera : Behaviour { public float fieldOfView { get; set; } = 60f; }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera }
     public class Canvas : Behaviour { public RenderMode renderMode { get; set; } }
     public class CanvasGroup : Component { public float alpha { get; set; } = 1f; }
 
@@ -180,7 +178,7 @@ namespace UnityEngine
         public bool IsInTransition(int layerIndex) => false;
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Acceleration }
 
     public class Rigidbody : Component
     {
