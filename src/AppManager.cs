@@ -238,7 +238,7 @@ public class AppManager : MonoBehaviour {
         yield return StartCoroutine(CheckPermissionAndWait(SynapsePlugin.AndroidPermission.CAMERA));
         
         print("Coroutine has finished, result is : " + permissionGranted);
-        // permissionGranted keeps its value from the last answer, which is why each step checks it
+        // permissionGranted holds the result of the last check, which is why each step checks it
         // again right after the wait.
         if (!permissionGranted) yield break;
 
