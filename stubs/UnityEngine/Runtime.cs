@@ -32,33 +32,24 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// In memory for the run; once given a file (as the device keeps each app's prefs), it reads the file on
-    /// first use and writes it after each change, a key a line: key, "int" or "string", value, split by tabs.
+    /// In memory for the run; once given a file (as the device keeps each app's prefs), it reads it and writes
+    /// it after each change, a key a line: key, "int" or "string", value, split by tabs.
     /// </summary>
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
         static string _file;
-        static bool _read;
 
-        public static string file { get => _file; set { _file = value; _read = false; } }
-
-        static Dictionary<string, object> Values
+        public static string file
         {
-            get
+            get => _file;
+            set
             {
-                if (!_read && _file != null && File.Exists(_file))
-                {
-                    _values.Clear();
-                    foreach (string line in File.ReadAllLines(_file))
-                    {
-                        string[] parts = line.Split('\t', 3);
-                        if (parts.Length == 3)
-                            _values[parts[0]] = parts[1] == "int" ? int.Parse(parts[2]) : parts[2];
-                    }
-                }
-                _read = true;
-                return _values;
+                _file = value;
+                _values.Clear();
+                if (!File.Exists(value)) return;
+                foreach (string[] parts in File.ReadAllLines(value).Select(line => line.Split('\t', 3)))
+                    _values[parts[0]] = parts[1] == "int" ? int.Parse(parts[2]) : parts[2];
             }
         }
 
@@ -68,10 +59,10 @@ namespace UnityEngine
                 File.WriteAllLines(_file, _values.Select(kv => kv.Key + "\t" + (kv.Value is int ? "int" : "string") + "\t" + kv.Value));
         }
 
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static void SetInt(string key, int value) { Values[key] = value; Save(); }
-        public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
+        public static int GetInt(string key, int defaultValue = 0) => _values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static void SetInt(string key, int value) { _values[key] = value; Save(); }
+        public static void SetString(string key, string value) { _values[key] = value; Save(); }
+        public static void DeleteAll() { _values.Clear(); Save(); }
     }
 
     public class TextAsset : Object { public string text { get; internal set; } }
