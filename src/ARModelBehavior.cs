@@ -31,14 +31,16 @@ public class ARModelBehavior : MonoBehaviour
 
     private bool _InTransition;
 
+    private float _fullScale;
+
     [Tooltip("Shoudl the model start with a holo anim")]
     public bool HoloAnim = false;
 
     private IEnumerator AnimModel()
     {
         float scale = 0;
-        float oldScale = transform.localScale.x;
-        while (scale <= 0.99f)
+        float oldScale = _fullScale;
+        while (scale <= 0.99f * oldScale)
         {
             transform.localScale = new Vector3(scale, scale, scale);
             scale = Mathf.Lerp(scale, oldScale, 0.05f);
@@ -47,6 +49,12 @@ public class ARModelBehavior : MonoBehaviour
         }
         // The lerp only approaches the original scale, so it is set exactly at the end.
         transform.localScale = Vector3.one * oldScale;
+    }
+
+    private void Awake()
+    {
+        // Kept once, so a model disabled mid-animation grows back to its own scale.
+        _fullScale = transform.localScale.x;
     }
 
     private void OnEnable()

@@ -47,6 +47,8 @@ public class AppManager : MonoBehaviour {
 
     bool _disableMenu = true;
 
+    Coroutine _startGameCR;
+
     void Start()
     {
         SplashObject.SetActive(true);
@@ -187,7 +189,7 @@ public class AppManager : MonoBehaviour {
         ParticleSparkle2.Stop();
 
         _disableMenu = true;
-        StartCoroutine(StartGameCR());
+        _startGameCR = StartCoroutine(StartGameCR());
     }
 
     IEnumerator StartGameCR()
@@ -208,8 +210,10 @@ public class AppManager : MonoBehaviour {
 
     public void StopGame()
     {
-        StopCoroutine(StartGameCR());
+        StopCoroutine(_startGameCR);
         _disableMenu = false;
+        // The header's way back must not end the wait of a scene change started meanwhile.
+        HeaderGame.SendCallBack = false;
 
         CardGameObject.GetComponent<TargetPosition>().SetTarget(new Vector2(2000, 0), TargetPosition.TargetReachedAction.Disable); 
 

@@ -275,4 +275,10 @@ public class CollectionSprite : MonoBehaviour {
     {
         StartCoroutine(FadeViewSprite(false));
     }
+
+    private void OnDestroy()
+    {
+        // A scene left while the card view moves stops ChangeSprite before it unsubscribes.
+        TargetPosition.TargetReached -= ChangeSprite;
+    }
 }

@@ -300,7 +300,9 @@ public class ContentScroller : MonoBehaviour
         {
             _selectedIndex = 0;
         }
-        _focusedObject = ImageList[_selectedIndex].rectTransform;
+        // The list holds ListSize slots, which can be fewer than the collectibles, so the slot is
+        // found by wrapping the index by the list's size too.
+        _focusedObject = ImageList[_selectedIndex % ListSize].rectTransform;
         _focusedObject.GetComponent<CollectionSprite>().ViewSprite.enabled = false;
         _focusedObject.GetComponent<CollectionSprite>().ViewSprite.fillAmount = 1;
         // The field is static, so it keeps its value between scenes; it is reset to -1 before the

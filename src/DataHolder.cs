@@ -27,13 +27,19 @@ public class DataHolder : MonoBehaviour
         }
         else
         {
-            // Destroy takes effect after this frame, so the lines below still run on a duplicate.
+            // Destroy takes effect after this frame, so a duplicate returns here and leaves the
+            // count alone.
             Destroy(gameObject);
+            return;
         }
-        // Resets the stored count on every Start, then adds 1, so it always reads 1 afterwards.
-        PlayerPrefs.SetInt("collectibles", 0);
-        ApplicationData.Instance.CollectibleCaught("19_KyloRen");
-        AddCollectible(1);
+        // Only a start with no count saved yet sets it and catches the first collectible; later
+        // starts keep the saved count.
+        if (PlayerPrefs.GetInt("collectibles", 0) == 0)
+        {
+            PlayerPrefs.SetInt("collectibles", 0);
+            ApplicationData.Instance.CollectibleCaught("19_KyloRen");
+            AddCollectible(1);
+        }
     }
 	
 	/// <summary>

@@ -151,13 +151,13 @@ public class GameManager : MonoBehaviour
         {
             case CardType.Courage:
                 CardCourage.SetActive(true);
-                targetFill = 0;
+                targetFill = 1;
                 break;
 
             case CardType.Power:
 
                 CardPower.SetActive(true);
-                targetFill = 1;
+                targetFill = 0;
                 break;
 
 

@@ -154,10 +154,9 @@ public sealed class LanguageManager
                         id = int.Parse(childrenNode.Attributes["id"].Value),
                         faction = factionID
                     });
-
-                if (collectibleNodeList.Count <= 0)
-                    Debug.Log("Failed to load any collectible");
             }
+            if (collectibleNodeList.Count <= 0)
+                Debug.Log("Failed to load any collectible");
         return _collectibleDetailList;
     }
 }

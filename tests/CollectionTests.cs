@@ -67,6 +67,19 @@ public class CollectionTests : AppTest
     }
 
     [Fact]
+    public void AShellPastAShortListFocusesASlotOfTheList()
+    {
+        ApplicationData.Instance.SetCardUnlocked("08");
+        Start();
+        Do("press AppManager GoToCollection", "allow");
+        while (Scene != "collection_scene") Engine.Frame();
+        Scroller.ListSize = 6;
+        Do("wait 3");
+        Assert.Equal(6, Find("CardContainer").transform.childCount);
+        Assert.Equal("02", Text("IDCard"));
+    }
+
+    [Fact]
     public void BackgroundSectionFollowsTheCardsFaction()
     {
         OpenCollection();

@@ -68,7 +68,8 @@ public class MenuTests : AppTest
         Do("wait 10");
         Assert.True(Get<Button>("ButtonSpin").interactable);
         Assert.True(Find("CardCourage") != null ^ Find("CardPower") != null);
-        Assert.Equal(Find("CardPower") != null ? 1f : 0f, Get<Image>("FillCard").fillAmount, 1);
+        // The bar ends on the revealed card's side: Courage high, Power low.
+        Assert.Equal(Find("CardCourage") != null ? 1f : 0f, Get<Image>("FillCard").fillAmount, 1);
 
         Do("press AppManager StopGame", "wait 3");
         Assert.NotNull(Find("MenuObject"));
@@ -127,5 +128,11 @@ public class MenuTests : AppTest
         var sent = Assert.Single(Analytics.Sent);
         Assert.Equal("Collectible Caught", sent.name);
         Assert.Equal("19_KyloRen", sent.parameters["SmurfName"]);
+
+        // The saved count outlives a return to the menu.
+        Do("press DataHolder AddCollectible 2", "press AppManager GoToCardScan", "allow", "wait 3");
+        Do("press ARScanManager LoadScene main_scene", "wait 3");
+        Assert.Equal(3, PlayerPrefs.GetInt("collectibles"));
+        Assert.Single(Analytics.Sent);
     }
 }
