@@ -102,12 +102,12 @@ public class ARScanManager : RenroroSceneManager {
 		// Switched to overlay only after the card has had 2 seconds to reach the camera target.
 		// ResumeScanning switches it back.
 		ARCanvas.renderMode = RenderMode.ScreenSpaceOverlay;
-		ScannedPanel.GetComponent<TargetPosition>().SetTarget(0);
+		ScannedPanel.SetTarget(0);
 	}
 
 	public void ResumeScanning()
 	{
-		ScannedPanel.GetComponent<TargetPosition>().SetTarget(-1500);
+		ScannedPanel.SetTarget(-1500);
 		AlreadyAddedButton.SetTarget(-1500);
 		CardCorners.SetTarget(0);
 		_pauseScanning = false;
@@ -116,7 +116,7 @@ public class ARScanManager : RenroroSceneManager {
 		// scan starts from the same state.
 		ARCanvas.renderMode = RenderMode.ScreenSpaceCamera;
 		_translateCardToCamera = false;
-		CardImage.GetComponent<Image>().enabled = false;
+		CardImage.enabled = false;
 		FillCard.gameObject.SetActive(true);
 	}
 
@@ -201,7 +201,7 @@ public class ARScanManager : RenroroSceneManager {
 		//If Card is not already scanned
 		if (result)
 		{
-			CardImage.GetComponent<Image>().sprite = Resources.Load<Sprite>("Collectibles/Card" + name + "_Front");
+			CardImage.sprite = Resources.Load<Sprite>("Collectibles/Card" + name + "_Front");
 			FirebaseEvents.Instance.AddScanedCard(name);
 			StartCoroutine(CardScannedAnim());
 			

@@ -95,7 +95,7 @@ public class ARVoiceModelManager : MonoBehaviour
 						// for right, negative x for left; the opposite sign is clamped to 0.
 						DecoyPosition.Translate (new Vector3 (0f, -Mathf.Max (0f, offSet.x), 0f)); 
 					} else if (_direction == "left") {
-						DecoyPosition.Translate (new Vector3 (0f, -Mathf.Min (-0f, offSet.x), 0f));
+						DecoyPosition.Translate (new Vector3 (0f, -Mathf.Min (0f, offSet.x), 0f));
 					}
 				}
 				else

@@ -70,7 +70,7 @@ public class CardsOwnedManager : MonoBehaviour {
 		// For example, with LerpSpeed 0.1 and 10 owned cards the values run 1, 1.9, 2.71 and so
 		// on, and the loop stops once the value passes 9. If OwnedCards is 0 the loop never runs
 		// and the text stays "0". A LerpSpeed of 0 never finishes.
-		while( (int)Mathf.CeilToInt(CardNumber) < OwnedCards )
+		while( Mathf.CeilToInt(CardNumber) < OwnedCards )
 		{
 			CardNumber = Mathf.Lerp(CardNumber, OwnedCards, LerpSpeed);
 			OwnedCardsText.text = Mathf.CeilToInt(CardNumber).ToString();

@@ -44,7 +44,7 @@ public class CollectionBackgroundBehavior : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        _lerpedValue = Mathf.Lerp(_lerpedValue, (float)CurrentItem, LerpSpeed);
+        _lerpedValue = Mathf.Lerp(_lerpedValue, CurrentItem, LerpSpeed);
         // Item 45 gives 0 degrees; each item adds half a degree.
         RT.localEulerAngles = new Vector3(0, 0, (_lerpedValue - 45) / 2);
 

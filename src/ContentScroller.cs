@@ -272,10 +272,9 @@ public class ContentScroller : MonoBehaviour
         ImageList = new List<Image>(ListSize);
         for (int i = 0; i < ListSize; i++)
         {
-            int tempIndex = i;
             // Wraps when ListSize exceeds the number of collectibles; with 4 collectibles, slot 5
             // shows index 1 again. A count of 0 throws here.
-            int index = (_ammountOfImages + tempIndex) % _ammountOfImages;
+            int index = (_ammountOfImages + i) % _ammountOfImages;
             GameObject collectibleCard = Instantiate(CollectibleCard, CardContainer.transform);
             //Populates ImageList
             ImageList.Add(collectibleCard.GetComponent<Image>());
@@ -427,9 +426,8 @@ public class ContentScroller : MonoBehaviour
     /// </summary>
     private IEnumerator FlipCardCR()
     {
-        AnimationCurve animCurve = new AnimationCurve();
         // Angle eases from 0 to 180 over one second of scaled time.
-        animCurve = AnimationCurve.EaseInOut(0, 0, 1, 180);
+        AnimationCurve animCurve = AnimationCurve.EaseInOut(0, 0, 1, 180);
         bool spriteChanged = false;
         float timeAnim = 0;
         float curveValue = 0;

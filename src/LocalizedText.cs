@@ -12,7 +12,7 @@ public class LocalizedText : MonoBehaviour {
         if (Key != string.Empty)
         {
             // Removes the one-character prefix that GetString puts on every value.
-            GetComponent<Text>().text = LanguageManager.Instance.GetString((Key.ToString()).ToLower()).Substring(1);
+            GetComponent<Text>().text = LanguageManager.Instance.GetString(Key.ToLower()).Substring(1);
         }
     }
 }
