@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Xml;
 using System;
-using System.Runtime.InteropServices;
 using Random = UnityEngine.Random;
 using UnityEngine.UI;
 using Vuforia;
@@ -15,7 +14,6 @@ public class DetailMessage : MonoBehaviour
     /// <summary>
     /// Struct allowing to store and fetch datas about every collectible
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 1)]
     struct CollectibleDetail
     {
         public string name { get; set; }
