@@ -102,11 +102,12 @@ public sealed class LanguageManager
         if (_languageDictionary != null) return;
 
         _languageDictionary = new Dictionary<string, string>();
-            var x = Resources.Load("Localization/UI/" + selectedLanguage) as TextAsset;
+            var languageXmlFile = Resources.Load("Localization/UI/" + selectedLanguage) as TextAsset;
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            // If the resource for this language does not exist, x is null and this line throws.
-            xmlDoc.LoadXml(x.text);
+            // If the resource for this language does not exist, languageXmlFile is null and this
+            // line throws.
+            xmlDoc.LoadXml(languageXmlFile.text);
 
             Debug.Log("Loaded language: " + selectedLanguage);
 
@@ -133,10 +134,10 @@ public sealed class LanguageManager
     {
         _collectibleDetailList = new Dictionary<string, CollectibleDetail>();
       
-            var x = Resources.Load("Localization/CollectibleDetails/" + CurrentLanguage) as TextAsset;
+            var collectibleXmlFile = Resources.Load("Localization/CollectibleDetails/" + CurrentLanguage) as TextAsset;
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.LoadXml(x.text);
+            xmlDoc.LoadXml(collectibleXmlFile.text);
 
             XmlNodeList collectibleNodeList = xmlDoc.GetElementsByTagName("collectible");
             foreach (XmlNode childrenNode in collectibleNodeList)
