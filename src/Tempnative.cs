@@ -81,10 +81,10 @@ public class Tempnative : MonoBehaviour
         print("~~~~~~~~~~~~~~~~~~~~~~~Start plugin");
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaClass javaObj = new AndroidJavaClass("com.catchoom.test.ImageRecoActivity");
+        AndroidJavaClass imageRecoActivityClass = new AndroidJavaClass("com.catchoom.test.ImageRecoActivity");
         // The Java side calls back using this GameObject's name and the three method names given
         // here. Renaming the object or any of those handlers stops delivery.
-        _ImageRecoActivityObj = javaObj.CallStatic<AndroidJavaObject>("CreateActivity", currentActivity, transform.name, "OnResultFound", "OnError", "OnInitializedName");
+        _ImageRecoActivityObj = imageRecoActivityClass.CallStatic<AndroidJavaObject>("CreateActivity", currentActivity, transform.name, "OnResultFound", "OnError", "OnInitializedName");
     }
 
 
@@ -92,7 +92,7 @@ public class Tempnative : MonoBehaviour
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaClass javaObj = new AndroidJavaClass("com.catchoom.test.ImageRecoActivity");
-        _ImageRecoActivityObj = javaObj.CallStatic<AndroidJavaObject>("CreateActivity", currentActivity, transform.name, "OnResultFound", "OnError", "OnInitializedName");
+        AndroidJavaClass imageRecoActivityClass = new AndroidJavaClass("com.catchoom.test.ImageRecoActivity");
+        _ImageRecoActivityObj = imageRecoActivityClass.CallStatic<AndroidJavaObject>("CreateActivity", currentActivity, transform.name, "OnResultFound", "OnError", "OnInitializedName");
     }
 }
