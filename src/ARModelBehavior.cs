@@ -39,16 +39,15 @@ public class ARModelBehavior : MonoBehaviour
     private IEnumerator AnimModel()
     {
         float scale = 0;
-        float oldScale = _fullScale;
-        while (scale <= 0.99f * oldScale)
+        while (scale <= 0.99f * _fullScale)
         {
             transform.localScale = new Vector3(scale, scale, scale);
-            scale = Mathf.Lerp(scale, oldScale, 0.05f);
+            scale = Mathf.Lerp(scale, _fullScale, 0.05f);
 
             yield return new WaitForEndOfFrame();
         }
         // The lerp only approaches the original scale, so it is set exactly at the end.
-        transform.localScale = Vector3.one * oldScale;
+        transform.localScale = Vector3.one * _fullScale;
     }
 
     private void Awake()
